@@ -8,9 +8,12 @@ using UnityEngine;
 
 public static class Program
 {
-	public static void Main()
+	public static void Main(string[] args)
 	{
 		Scenes.Register();
+		// Saved progress on the device, as PlayerPrefs would hold it: MaxLevels=N unlocks N + 1 missions.
+		foreach (var arg in args.Where(a => a.StartsWith("MaxLevels=")))
+			PlayerPrefs.SetInt("MaxLevels", int.Parse(arg.Substring(10)));
 		// The ad network has one rewarded video loaded; once shown, there is none.
 		PluginInterface.UnityAdsInstance.videoLoaded = true;
 		EngineHost.LoadScene(0);
@@ -74,6 +77,8 @@ public static class Commands
 		}
 	}
 
+	static readonly string[] flags = { "IsAim", "IsFire", "IsHiL", "IsLoL", "IsStand", "IsRun", "IsRunFromWalk", "IsForwardRun", "SitFlag", "IsPickup", "IsTriggered", "IsDead", "ReloadTrigger" };
+
 	static void Show()
 	{
 		Say("Scene " + Application.loadedLevel + ", frame " + EngineHost.frameCount + ", timeScale " + Time.timeScale + ", saved MaxLevels " + PlayerPrefs.GetInt("MaxLevels"));
@@ -97,7 +102,12 @@ public static class Commands
 			+ (-Math.Asin(f.y) * Mathf.Rad2Deg).ToString("F1") + ", fov " + Scenes.sniper.sniperCamera.fieldOfView);
 		var left = Scenes.enemies.Where(e => e && e.gameObject.activeInHierarchy).ToList();
 		Say("Enemies left: " + left.Count);
-		foreach (var e in left) Say("  " + e.name + " " + e.currentAIType + " at " + e.transform.position + " health " + e.health);
+		foreach (var e in left)
+		{
+			var animator = e.GetComponent<Animator>();
+			Say("  " + e.name + " " + e.currentAIType + " at " + e.transform.position + " health " + e.health
+				+ (e.shotFlame.activeSelf ? ", flash" : "") + ", " + string.Join(" ", flags.Where(animator.GetBool)));
+		}
 		Say("Objects: " + string.Join(", ", Scenes.watched.Where(o => o && (o.transform.root == o.transform || o.transform.root.gameObject.activeSelf)).Select(o => o.name + (o.activeInHierarchy ? " at " + o.transform.position : " hidden"))));
 		Say("GUI draws: " + GUI.draws.Count + (GUI.draws.Count > 0 ? ", first at " + GUI.draws[0].position : ""));
 	}

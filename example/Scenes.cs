@@ -228,7 +228,7 @@ public static class Scenes
 
 		// Mission 3: a marine walks into the marine point; a guard marine watches; a second phase.
 		Row(m[2], 2, AIType.TerrorStandCover, AIType.TerrorSitCover, AIType.Butcher);
-		Enemy(m[2], 2, AIType.MarinePatrol, 15, 40, P(15, 80), P(15, 300)).tag = "AIPlayer";
+		Enemy(m[2], 2, AIType.MarinePatrol, 15, 40, P(15, 80), P(15, 300), P(40, 400)).tag = "AIPlayer";
 		Enemy(m[2], 2, AIType.MarineGuarder, -15, 40);
 		Trigger("MarinePoint", m[2], 2, 15, 60);
 		Row(gm.level3_SecondPhase, 2, AIType.RoadHunter, AIType.TerrorStand, AIType.TerrorFighter, AIType.TerrorSitCover, AIType.Crawler);

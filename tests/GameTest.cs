@@ -36,6 +36,13 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static void Shoot() => Do("click GameManager OnShotButtonPressed");
+
+	/// <summary>A shot straight up: it hits nothing, and wakes the enemies.</summary>
+	protected static void ShootInTheAir()
+	{
+		Scenes.sniper.transform.rotation = Quaternion.Euler(-90, 0, 0);
+		Shoot();
+	}
 	protected static GameObject UI(string name) => Scenes.ui.Cast<Transform>().Single(t => t.name == name).gameObject;
 	protected static AIBehaviour Enemy(AIType type) => Scenes.enemies.First(e => e && e.gameObject.activeInHierarchy && e.currentAIType == type);
 
@@ -43,6 +50,13 @@ public abstract class GameTest : IDisposable
 	{
 		var player = Scenes.sniper.transform;
 		player.rotation = Quaternion.LookRotation(target.transform.position - player.position);
+	}
+
+	/// <summary>Runs frames until the condition holds, for at most that long.</summary>
+	protected static bool Until(Func<bool> condition, float seconds)
+	{
+		for (int i = (int)(seconds / EngineHost.step); i > 0 && !condition(); i--) EngineHost.Frame();
+		return condition();
 	}
 
 	protected int Count(string text) => log.ToString().Split('\n').Count(l => l.Contains(text));

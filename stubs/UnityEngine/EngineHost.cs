@@ -69,8 +69,9 @@ namespace UnityEngine
 			Physics.CheckTriggers();
 			foreach (var b in Live<MonoBehaviour>())
 				if (b.started && b.enabled) Call(b, "Update");
-			foreach (var agent in Live<AI.NavMeshAgent>()) agent.Move(Time.deltaTime);
 			Resume(c => c.stepFrame < frameCount && (c.wait == null || (c.wait is WaitForSeconds && Time.time >= c.resumeAt)));
+			// Agents move after the scripts and their coroutines, as in Unity's frame.
+			foreach (var agent in Live<AI.NavMeshAgent>()) agent.Move(Time.deltaTime);
 			GUI.draws.Clear();
 			foreach (var b in Live<MonoBehaviour>())
 				if (b.started && b.enabled) Call(b, "OnGUI");
@@ -112,7 +113,11 @@ namespace UnityEngine
 		internal static object Invoke(object target, MethodInfo m, object[] args)
 		{
 			try { return m.Invoke(target, args); }
-			catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + " in " + m.DeclaringType.Name + "." + m.Name + ": " + e.InnerException.Message); return null; }
+			catch (TargetInvocationException e)
+			{
+				Debug.LogError(e.InnerException.GetType().Name + " in " + m.DeclaringType.Name + "." + m.Name + " of " + (target as Component)?.name + ": " + e.InnerException.Message);
+				return null;
+			}
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
