@@ -409,9 +409,11 @@ public class GameManager : MonoBehaviour
         TweenAlpha myTween = backgroundPanel.GetComponent<TweenAlpha>();
         myTween.PlayForward();
 
+        // currentMission was already advanced by CheckLevelObjectives, so it is the 1-based
+        // number of the level just cleared.
         Firebase.Analytics.FirebaseAnalytics.LogEvent(Firebase.Analytics.FirebaseAnalytics.EventJoinGroup,
                                      Firebase.Analytics.FirebaseAnalytics.ParameterGroupId,
-                                     "Level"+ (MainGameInfo.currentMission+1) +"Completed");
+                                     "Level"+ MainGameInfo.currentMission +"Completed");
 
         PluginInterface.AdmobInstance.ShowIntersitial();
         // Index 15 means the last mission (14) was cleared. The index is put back to 14, and

@@ -34,11 +34,13 @@ public class MobilecoreExample : MonoBehaviour, MobilecoreCallbackListener, Mobi
 
     public void ShowIntersatial()
     {
+        mMobilecoreAndroid.ShowInterstitial();
     }
 
 
     public void ShowBanner()
     {
+        mMobilecoreAndroid.ShowStickee();
     }
     public void HideBanner()
     {

@@ -184,6 +184,7 @@ public class MissionFlowTests : GameTest
 		Do("wait 3");
 		Assert.True(UI("ClearPanel").activeSelf);
 		Assert.Equal(1, Count("Admob interstitial"));
+		Assert.Equal(1, Count("group_id=Level5Completed"));
 		Do("wait 1");
 		Assert.Equal(0f, Time.timeScale);
 
@@ -193,6 +194,7 @@ public class MissionFlowTests : GameTest
 		Assert.True(UI("ComingSoonPanel").activeSelf);
 		Assert.False(UI("ClearPanel").activeSelf);
 		Assert.Equal(14, MainGameInfo.currentMission);
+		Assert.Equal(1, Count("group_id=Level15Completed"));
 	}
 
 	[Fact]
