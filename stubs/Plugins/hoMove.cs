@@ -14,13 +14,7 @@ public class hoMove : MonoBehaviour
 	void Update()
 	{
 		if (stopped || waypoints.Length == 0) return;
-		var to = waypoints[next].position - transform.position;
-		float stepLength = speed * Time.deltaTime;
-		if (to.magnitude <= stepLength)
-		{
-			transform.position = waypoints[next].position;
-			next = (next + 1) % waypoints.Length;
-		}
-		else transform.position = transform.position + to.normalized * stepLength;
+		transform.position = Vector3.MoveTowards(transform.position, waypoints[next].position, speed * Time.deltaTime);
+		if (transform.position == waypoints[next].position) next = (next + 1) % waypoints.Length;
 	}
 }

@@ -174,9 +174,8 @@ namespace UnityEngine.AI
 		{
 			if (!enabled || !updatePosition || !hasPath) return;
 			var to = destination - transform.position;
-			float stepLength = speed * deltaTime, left = to.magnitude;
-			if (left < 1e-4f) return;
-			transform.position = left <= stepLength ? destination : transform.position + to / left * stepLength;
+			if (to.magnitude < 1e-4f) return;
+			transform.position = Vector3.MoveTowards(transform.position, destination, speed * deltaTime);
 			var flat = new Vector3(to.x, 0, to.z);
 			if (flat != Vector3.zero) transform.rotation = Quaternion.LookRotation(flat);
 		}

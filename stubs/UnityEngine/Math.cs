@@ -33,6 +33,14 @@ namespace UnityEngine
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
+		/// <summary>A step of at most maxDistanceDelta from current toward target.</summary>
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+		{
+			var to = target - current;
+			float left = to.magnitude;
+			return left <= maxDistanceDelta || left == 0 ? target : current + to / left * maxDistanceDelta;
+		}
+
 		/// <summary>Unsigned angle in degrees.</summary>
 		public static float Angle(Vector3 from, Vector3 to)
 		{
