@@ -500,6 +500,7 @@ public class AIBehaviour : MonoBehaviour
 						animator.SetBool("IsStand", true);
 						shotFlame.SetActive(false);
 						SendMessage("OnReload", SendMessageOptions.DontRequireReceiver);
+						audioSource.enabled = true;
 						audioSource.PlayOneShot(shotClip);
 						shotTimeCounter = 0;
 						shotPeriod = false;
@@ -733,6 +734,8 @@ public class AIBehaviour : MonoBehaviour
 			else if(currentAIType == GlobalInfo.AIType.MarinePatrol || currentAIType == GlobalInfo.AIType.MarineGuarder)
 			{
 				GlobalInfo.MainGameInfo.enemyReachedTarget = true;
+				if(currentAIType == GlobalInfo.AIType.MarineGuarder)
+					animator.SetBool("IsFire" , false);
 			}
 			else if(currentAIType == GlobalInfo.AIType.RoadHunter || currentAIType == GlobalInfo.AIType.TerrorSitCover || currentAIType == GlobalInfo.AIType.TerrorStandCover || currentAIType == GlobalInfo.AIType.MarineGuarder)
 			{

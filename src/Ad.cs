@@ -18,6 +18,12 @@ public class Ad : MonoBehaviour {
 		// The ad is shown from the cached callback, not right after this request.
 		AppTrackerAndroid.loadModuleToCache("inapp");
 	}
+	void OnDestroy () {
+		AppTrackerAndroid.onModuleClosedEvent -= onModuleClosedEvent;
+		AppTrackerAndroid.onModuleFailedEvent -= onModuleFailedEvent;
+		AppTrackerAndroid.onModuleLoadedEvent -= onModuleLoadedEvent;
+		AppTrackerAndroid.onModuleCachedEvent -= onModuleCachedEvent;
+	}
 	void onModuleClosedEvent(string placement)
 	{
 		print("onModuleClosed:" + placement);

@@ -10,7 +10,7 @@ public class AnimationBehaviour : MonoBehaviour {
 	private Animator animator;
 	private bool isAction = false;
 	/// <summary>
-	/// Selects which flag ActionDelay acts on when its wait ends; -1 matches no case.
+	/// Selects which flag ActionDelay acts on; each run takes it when it starts. -1 matches no case.
 	/// </summary>
 	private int state = -1;
 	
@@ -32,6 +32,7 @@ public class AnimationBehaviour : MonoBehaviour {
 
 	public void OnReload(){
 		state = 8;
+		animator.SetBool ("ReloadTrigger", true);
 		StartCoroutine (ActionDelay (0.5f));
 	}
 
@@ -70,14 +71,15 @@ public class AnimationBehaviour : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The flag is read after the wait, so a later call that sets state first changes which branch
-	/// this run takes.
+	/// The state is taken when the action starts, so a later call that sets state does not change
+	/// which flag this run clears.
 	/// </summary>
 	private IEnumerator ActionDelay(float delay){
+		int action = state;
 		isAction = true;
 		yield return new WaitForSeconds(delay);
 
-		switch (state) {
+		switch (action) {
 		case 0:
 			break;
 		case 1:
@@ -98,7 +100,7 @@ public class AnimationBehaviour : MonoBehaviour {
 			animator.SetBool ("IsDead", true);	
 			break;
 		case 8:
-			animator.SetBool ("ReloadTrigger", true);	
+			animator.SetBool ("ReloadTrigger", false);	
 			break;
 		}
 

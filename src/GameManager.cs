@@ -182,6 +182,7 @@ public class GameManager : MonoBehaviour
                 break;
         }
         
+        level_Time = MainGameInfo.gameTime;
         bulletNumber.text = MainGameInfo.currentBulletCount.ToString();
         enemyNumber.text = (level_Enemy_Count - MainGameInfo.killedNumber).ToString();
         // The clamp shows 0 once time runs negative: gameTime -0.3 floors to -1, which is below
@@ -228,8 +229,8 @@ public class GameManager : MonoBehaviour
     }
     public void BuyBullet()
     {
-        // adsPressed blocks repeated taps while a video is pending, and only OnAdsSuccess clears
-        // it.
+        // adsPressed blocks repeated taps while a video is pending; OnAdsSuccess clears it, and so
+        // does a tap that finds no video, so a later tap can show one.
         if (adsPressed)
         {
             return;
@@ -245,6 +246,7 @@ public class GameManager : MonoBehaviour
             {
                 buyPanel.SetActive(false);
                 noAds.SetActive(true);
+                adsPressed = false;
             }
         }
     }
@@ -273,6 +275,7 @@ public class GameManager : MonoBehaviour
     float levelFailCheckTimer;
     bool missionSuccess;
     int level_Enemy_Count;
+    float level_Time;
     void Update()
     {
         // The ad plugin is polled every frame instead of calling back, so the reward is given
@@ -333,9 +336,8 @@ public class GameManager : MonoBehaviour
             enemyNumber.text = (level_Enemy_Count - MainGameInfo.killedNumber).ToString();
             gameTime.text = Mathf.Clamp(Mathf.FloorToInt(MainGameInfo.gameTime), 0, Mathf.FloorToInt(MainGameInfo.gameTime)).ToString();
             healthSlider.value = MainGameInfo.health / 100;
-            // The drain is divided by the time remaining, so each frame removes a larger share as
-            // the clock runs down.
-            fillAmount.fillAmount -= (Time.deltaTime / MainGameInfo.gameTime);
+            // The bar drains by each frame's share of the mission's full time.
+            fillAmount.fillAmount -= (Time.deltaTime / level_Time);
 
             #endregion
 
@@ -505,8 +507,16 @@ public class GameManager : MonoBehaviour
     }
 
     //=======================================================
+    // The pending delays of the last pause and resume: each press stops the other's, so a quick
+    // resume does not freeze time and a quick pause does not hide its panels.
+    IEnumerator pauseDelay;
+    IEnumerator resumeDelay;
     public void OnPauseButtonPressed()
     {
+        if (resumeDelay != null)
+        {
+            StopCoroutine(resumeDelay);
+        }
         if (zoomFlag == true)
         {
             OnZoomButtonPressed();
@@ -521,7 +531,8 @@ public class GameManager : MonoBehaviour
         TweenAlpha myTween2 = pausePanel.GetComponent<TweenAlpha>();
         myTween2.PlayForward();
         // The 0.5 s delay lets the panels start fading in before time is frozen.
-        StartCoroutine(ActionDelay(0.5f));
+        pauseDelay = ActionDelay(0.5f);
+        StartCoroutine(pauseDelay);
     }
     IEnumerator ActionDelay(float val)
     {
@@ -534,6 +545,10 @@ public class GameManager : MonoBehaviour
         // Time scale is restored first, so the scaled WaitForSeconds in ReverseActionDelay can
         // advance while the panels fade out.
         Time.timeScale = 1;
+        if (pauseDelay != null)
+        {
+            StopCoroutine(pauseDelay);
+        }
         mainUIPanel.SetActive(true);
         myTouchController.gameObject.SetActive(true);
         MainGameInfo.pauseFlag = false;
@@ -541,7 +556,8 @@ public class GameManager : MonoBehaviour
         myTween.PlayReverse();
         TweenAlpha myTween2 = pausePanel.GetComponent<TweenAlpha>();
         myTween2.PlayReverse();
-        StartCoroutine(ReverseActionDelay(1f));
+        resumeDelay = ReverseActionDelay(1f);
+        StartCoroutine(resumeDelay);
     }
     IEnumerator ReverseActionDelay(float val)
     {

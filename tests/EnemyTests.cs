@@ -201,8 +201,10 @@ public class EnemyTests : GameTest
 		Assert.True(Until(() => animator.GetBool("IsPickup"), 1));
 		guard.SendMessage("OnRun");
 		Assert.False(animator.GetBool("IsRunFromWalk"));
+		guard.SendMessage("OnReload");
+		Assert.True(animator.GetBool("ReloadTrigger"));
 		Do("wait 1.6");
-		Assert.False(animator.GetBool("IsPickup"));
+		Assert.False(animator.GetBool("IsPickup") || animator.GetBool("ReloadTrigger"));
 		guard.SendMessage("OnRun");
 		Assert.True(animator.GetBool("IsRunFromWalk"));
 		var cover = Enemy(AIType.TerrorSitCover).GetComponent<Animator>();

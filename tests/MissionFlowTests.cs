@@ -143,13 +143,7 @@ public class MissionFlowTests : GameTest
 		Assert.True(UI("NoAdsPanel").activeSelf);
 		Assert.False(UI("BuyPanel").activeSelf);
 		PluginInterface.UnityAdsInstance.videoLoaded = true;
-		Do("click GameManager BuyBullet");
-		Assert.True(PluginInterface.UnityAdsInstance.videoLoaded);
-
-		Play(0);
-		MainGameInfo.currentBulletCount = 1;
-		Shoot();
-		Do("wait 5.1", "click GameManager BuyBullet", "wait 0.02");
+		Do("click GameManager BuyBullet", "wait 0.02");
 		Assert.Equal((10, 1f), (MainGameInfo.currentBulletCount, Time.timeScale));
 		Assert.False(MainGameInfo.pauseFlag || MainGameInfo.enemyReachedTarget || UI("BuyPanel").activeSelf);
 	}
@@ -166,6 +160,11 @@ public class MissionFlowTests : GameTest
 		Do("key Escape", "wait 1.1");
 		Assert.False(UI("PausePanel").activeSelf || MainGameInfo.pauseFlag);
 		Assert.Equal(1f, Time.timeScale);
+		Do("key Escape", "wait 0.2", "key Escape", "wait 0.6");
+		Assert.Equal(1f, Time.timeScale);
+		Do("key Escape", "wait 0.6");
+		Assert.True(UI("PausePanel").activeSelf && Time.timeScale == 0);
+		Do("key Escape", "wait 1.1");
 		MainGameInfo.gameTime = 0;
 		Do("wait 1", "key Escape");
 		Assert.False(UI("PausePanel").activeSelf);

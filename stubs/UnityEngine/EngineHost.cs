@@ -165,15 +165,22 @@ namespace UnityEngine
 			if (obj) doomed.Add((obj, Time.time + t));
 		}
 
+		/// <summary>As in Unity, a component that had its Awake gets OnDestroy when it goes.</summary>
+		static void OnDestroy(Component c)
+		{
+			var m = Methods(c.GetType(), "OnDestroy").FirstOrDefault(x => x.GetParameters().Length == 0);
+			if (m != null && c.awoken) Invoke(c, m, null);
+		}
+
 		static void Kill(Object obj)
 		{
 			if (!obj) return;
 			if (obj is GameObject go)
 			{
-				foreach (var t in Subtree(go.transform).ToList()) { t.gameObject.destroyed = true; t.gameObject.components.ForEach(c => c.destroyed = true); objects.Remove(t.gameObject); }
+				foreach (var t in Subtree(go.transform).ToList()) { t.gameObject.components.ToList().ForEach(OnDestroy); t.gameObject.destroyed = true; t.gameObject.components.ForEach(c => c.destroyed = true); objects.Remove(t.gameObject); }
 				go.transform.parent = null;
 			}
-			else if (obj is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
+			else if (obj is Component c) { OnDestroy(c); c.destroyed = true; c.gameObject.components.Remove(c); }
 			else obj.destroyed = true;
 			coroutines.RemoveAll(co => !co.owner);
 		}
