@@ -111,7 +111,7 @@ public class GameManager : MonoBehaviour
                 MainGameInfo.gameTime = 140f;
                 MainGameInfo.currentBulletCount = 14;
                 levelMemebers[MainGameInfo.currentMission].SetActive(true);
-                break; ;
+                break;
             case 7:// Level 8 Initialization
                 level_Enemy_Count = 6;
                 actionCamera.SetActive(true);
@@ -408,8 +408,7 @@ public class GameManager : MonoBehaviour
         sniperAudioSource.PlayOneShot(levelClear);
         yield return new WaitForSeconds(3f);
         backgroundPanel.SetActive(true);
-        TweenAlpha myTween = backgroundPanel.GetComponent<TweenAlpha>();
-        myTween.PlayForward();
+        backgroundPanel.GetComponent<TweenAlpha>().PlayForward();
 
         // currentMission was already advanced by CheckLevelObjectives, so it is the 1-based
         // number of the level just cleared.
@@ -423,16 +422,14 @@ public class GameManager : MonoBehaviour
         if (MainGameInfo.currentMission == 15)
         {
             comingSoonPanel.SetActive(true);
-            TweenAlpha myTween1 = comingSoonPanel.GetComponent<TweenAlpha>();
-            myTween1.PlayForward();
+            comingSoonPanel.GetComponent<TweenAlpha>().PlayForward();
             MainGameInfo.currentMission = 14;
             missionSuccess = false;
         }
         else
         {
             clearPanel.SetActive(true);
-            TweenAlpha myTween2 = clearPanel.GetComponent<TweenAlpha>();
-            myTween2.PlayForward();
+            clearPanel.GetComponent<TweenAlpha>().PlayForward();
         }
 
         // WaitForSeconds runs on scaled time, so time is frozen only after the last wait. Any
@@ -484,11 +481,9 @@ public class GameManager : MonoBehaviour
                                      "Level"+ (MainGameInfo.currentMission+1) +"Failed");
         PluginInterface.AdmobInstance.ShowIntersitial();
         backgroundPanel.SetActive(true);
-        TweenAlpha myTween = backgroundPanel.GetComponent<TweenAlpha>();
-        myTween.PlayForward();
+        backgroundPanel.GetComponent<TweenAlpha>().PlayForward();
         failPanel.SetActive(true);
-        TweenAlpha myTween2 = failPanel.GetComponent<TweenAlpha>();
-        myTween2.PlayForward();
+        failPanel.GetComponent<TweenAlpha>().PlayForward();
 
         yield return new WaitForSeconds(1f);
         Time.timeScale = 0;
@@ -525,11 +520,9 @@ public class GameManager : MonoBehaviour
         myTouchController.gameObject.SetActive(false);
         MainGameInfo.pauseFlag = true;
         backgroundPanel.SetActive(true);
-        TweenAlpha myTween = backgroundPanel.GetComponent<TweenAlpha>();
-        myTween.PlayForward();
+        backgroundPanel.GetComponent<TweenAlpha>().PlayForward();
         pausePanel.SetActive(true);
-        TweenAlpha myTween2 = pausePanel.GetComponent<TweenAlpha>();
-        myTween2.PlayForward();
+        pausePanel.GetComponent<TweenAlpha>().PlayForward();
         // The 0.5 s delay lets the panels start fading in before time is frozen.
         pauseDelay = ActionDelay(0.5f);
         StartCoroutine(pauseDelay);
@@ -552,10 +545,8 @@ public class GameManager : MonoBehaviour
         mainUIPanel.SetActive(true);
         myTouchController.gameObject.SetActive(true);
         MainGameInfo.pauseFlag = false;
-        TweenAlpha myTween = backgroundPanel.GetComponent<TweenAlpha>();
-        myTween.PlayReverse();
-        TweenAlpha myTween2 = pausePanel.GetComponent<TweenAlpha>();
-        myTween2.PlayReverse();
+        backgroundPanel.GetComponent<TweenAlpha>().PlayReverse();
+        pausePanel.GetComponent<TweenAlpha>().PlayReverse();
         resumeDelay = ReverseActionDelay(1f);
         StartCoroutine(resumeDelay);
     }
