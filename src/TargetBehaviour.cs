@@ -69,8 +69,6 @@ public class TargetBehaviour : MonoBehaviour
         if (!isHit)
         {
             endFlag = true;
-            yield break;
         }
-        yield break;
     }
 }
